@@ -1,0 +1,7 @@
+public enum CameraTypes
+{
+	IsometricCamera,
+	RearCamera,
+	FrontCamera,
+	TurretCamera,
+}

@@ -1,0 +1,6 @@
+public enum DemoSceneTypes
+{
+	MainMenu,
+	TowerDefenseDemo,
+	LaserBeamsDemo,
+}

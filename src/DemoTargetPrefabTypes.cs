@@ -1,0 +1,4 @@
+public enum DemoTargetPrefabTypes
+{
+	CapsuleTarget01,
+}

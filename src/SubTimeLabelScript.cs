@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class SubTimeLabelScript : MonoBehaviour {
+	
+	public float remainSec;
+	UILabel label;
+	
+	void Start() {
+		remainSec = GameManager.instance.subGoalNum;
+		label = gameObject.GetComponent<UILabel>();
+		UpdateText();
+	}
+	
+	void Update () {
+		// The countdown waits until enemies start emitting.
+		if( GameManager.instance.beatCount <= GameManager.startEmitCount ) return;
+
+		remainSec -= Time.deltaTime;
+		// Runs out once the time drops below zero, then clears the game. GameState's flag ignores
+		// the calls on later frames.
+		if( remainSec < 0 ){
+			GameState.instance.OnClear();
+		}else{
+			UpdateText();
+		}
+	}
+
+	void UpdateText(){
+		var time = remainSec;
+		// Displays minutes:seconds:hundredths; 75.456 shows as "01:15:45".
+		var minute = Mathf.Floor(time / 60f);
+		time -= minute * 60f;
+		var sec = Mathf.Floor(time);
+		time -= sec;
+		var mil = Mathf.Floor(time*100f);
+		label.text = minute.ToString().PadLeft(2, '0') + ":" + sec.ToString().PadLeft(2, '0') + ":" + mil.ToString().PadLeft(2, '0');
+	}
+	
+	public string GetScore(){
+		return (((int)((GameManager.instance.goalNum - remainSec) * 100f))/100f).ToString() + "sec";
+	}
+}
