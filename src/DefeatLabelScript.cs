@@ -24,12 +24,10 @@ public class DefeatLabelScript : MonoBehaviour
 
 	public void addDefeatCount( int count ){
 		defeatCount += count;
-		// Reaching the goal clears the game without redrawing the label, so it keeps showing the
-		// last count below the goal.
+		updateLabelText();
+		// Reaching the goal clears the game.
 		if( defeatCount >= defeatGoal ){
 			GameState.instance.OnClear();
-		}else{
-			updateLabelText();
 		}
 	}
 

@@ -16,10 +16,14 @@ public class SubTimeLabelScript : MonoBehaviour {
 		if( GameManager.instance.beatCount <= GameManager.startEmitCount ) return;
 
 		remainSec -= Time.deltaTime;
-		// Runs out once the time drops below zero, then clears the game. GameState's flag ignores
-		// the calls on later frames.
+		// Runs out once the time drops below zero, then ends the game as PlayerScript does at hp 0.
+		// GameState's flag ignores the calls on later frames.
 		if( remainSec < 0 ){
-			GameState.instance.OnClear();
+			if( GameManager.instance.level == LevelSelector.SCORE_ATTACK_LEVEL ){
+				GameState.instance.OnGameOver();
+			}else{
+				GameState.instance.OnFailure();
+			}
 		}else{
 			UpdateText();
 		}
