@@ -126,6 +126,8 @@ public static class Game
 			var label = g.GetComponent<UILabel>();
 			if (label) o.WriteLine("label " + g.name + ": " + label.text);
 			if (g.GetComponent<UIButtonMessage>() && !g.GetComponent<LevelButtonScript>()) o.WriteLine("button " + g.name);
+			var gauge = g.GetComponent<UISprite>();
+			if (gauge) o.WriteLine("gauge " + g.name + ": " + gauge.fillAmount.ToString("0.0"));
 		}
 		if (Application.loadedLevelName == "LevelSelect")
 		{
