@@ -24,6 +24,25 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AGameStartedAloneIsDefeat6WithMissionWavesCellsAndJumps()
+	{
+		var shown = Play.Start("GameMain") + Play.Do("wait 1.2", "look");
+		Assert.Contains("[sound] bgm_main", shown);
+		Assert.Contains("label LevelLabel: defeat enemies as much as possible in 240 seconds", shown);
+		Assert.DoesNotContain("label TimeLabel", shown);
+		Assert.Null(EnemiEmitterScript.instance.currentWave);
+		Play.Do("wait 1");
+		Assert.Equal("SimpleWave(Clone)", EnemiEmitterScript.instance.currentWave.name);
+		Play.Do("wait 5");
+		Assert.Equal(9, GameObject.FindGameObjectsWithTag("Cell").Length);
+		var player = GameState.instance.player.transform;
+		Assert.Contains("[sound] jump", Play.Do("key space", "wait 0.2"));
+		Assert.True(player.position.y > 1f);
+		Play.Do("wait 2");
+		Assert.Equal(-0.1f, player.position.y, 3);
+	}
+
+	[Fact]
 	public void Survive0ClearsAndOpensTheNextLevels()
 	{
 		Play.Level("Survive", 0, levels: null);
@@ -136,6 +155,8 @@ public class GameTests
 		Assert.Equal(0, red.hp);
 		Assert.Equal(4, centre.hp);
 		Assert.Equal(0, (int)Private(shot, "life"));
+		shot.SendMessage("OnTriggerEnter", centre.collider);
+		Assert.Equal(3, centre.hp);
 	}
 
 	[Fact]

@@ -14,7 +14,10 @@ public class TutorialQaItemTests
 		Play.Start(lang: lang);
 		Assert.Contains("label TutorialLabel: " + jump, Play.Do("click TutorialButton", "wait 1.5", "look"));
 		Assert.Equal(101f, (float)typeof(PlayerScript).GetField("hp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameState.instance.player.GetComponent<PlayerScript>()));
-		Assert.DoesNotContain("label TimeLabel", Play.Do("look"));
+		var shown = Play.Do("look");
+		Assert.DoesNotContain("label TimeLabel", shown);
+		Assert.DoesNotContain("label SubTimeLabel", shown);
+		Assert.Contains("label LevelLabel: \n", shown);
 		Assert.Contains("label TutorialLabel: " + push, Play.Do(Play.Repeat(5, "tap right", "wait 0.6").Concat(new[] { "wait 1.5", "look" }).ToArray()));
 		Assert.Contains("label TutorialLabel: " + enemies, Play.Do(Play.Repeat(3, "tap left", "wait 0.8").Concat(new[] { "look" }).ToArray()));
 		var later = Play.Do(Play.Repeat(20, "wait 2", "look"));
@@ -69,5 +72,16 @@ public class TutorialQaItemTests
 			Assert.Equal(i * 0.1f, gauge.fillAmount, 3);
 		}
 		Assert.Contains("button LaserButton", Play.Do("look"));
+
+		var drifting = (GameObject)Object.Instantiate(item, new Vector3(-2f, 5f, 0f), Quaternion.identity);
+		Play.Do("wait 3.9");
+		Assert.True(drifting.transform.position.x > 3.8f);
+		Assert.True(drifting.GetComponent<SpriteRenderer>().color.a < 0.1f);
+		Play.Do("wait 0.2");
+		Assert.False(drifting);
+
+		var enemy = GameManager.instance.enemyForDefeat[0].GetComponent<EnemiEmitterScript>().waveList[0].GetComponent<WaveBehaviour>().enemyGroups[0].GetComponent<SimpleWaveInit>().prefabs[0];
+		for (int i = 0; i < 100; i++) ((GameObject)Object.Instantiate(enemy, new Vector3(0f, 50f, 0f), Quaternion.identity)).GetComponent<EnemyScript3D>().takeDamage(1);
+		Assert.InRange(Object.FindObjectsOfType(typeof(ItemScript)).Length, 4, 20);
 	}
 }
