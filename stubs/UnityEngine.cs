@@ -216,7 +216,6 @@ namespace UnityEngine
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform FindChild(string n) { return children.FirstOrDefault(c => c.name == n); }
-		public Transform GetChild(int i) { return children[i]; }
 
 		public Quaternion rotation { get { return new Quaternion(euler); } set { euler = value.eulerAngles; } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { euler = value; } }
@@ -229,7 +228,6 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public static Vector2 right { get { return new Vector2(1, 0); } }
-		public static Vector2 up { get { return new Vector2(0, 1); } }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
@@ -433,7 +431,7 @@ namespace UnityEngine
 		internal override void OnEngineAwake() { if (playOnAwake) Play(); }
 	}
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, VelocityChange }
 
 	public class Rigidbody : Component
 	{
@@ -444,8 +442,6 @@ namespace UnityEngine
 		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
 		{
 			if (mode == ForceMode.VelocityChange) velocity += f;
-			else if (mode == ForceMode.Impulse) velocity += f / mass;
-			else if (mode == ForceMode.Acceleration) force += f * mass;
 			else force += f;
 		}
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
@@ -488,7 +484,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public Material sharedMaterial;
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.localScale); } }
 	}
 
