@@ -98,7 +98,7 @@ public static class Game
 	}
 
 	// The scripts hide panels by moving them away.
-	static bool OnScreen(GameObject o)
+	public static bool OnScreen(GameObject o)
 	{
 		var p = o.transform.position;
 		return Math.Abs(p.x) <= 100f && Math.Abs(p.y) <= 100f;

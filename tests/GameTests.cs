@@ -9,19 +9,7 @@ using Mode = LevelSelector.GameMode;
 
 public class GameTests
 {
-	static object Private(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
-	static bool Shown(string name) { var g = GameObject.Find(name); return g && g.transform.position.magnitude < 100f; }
-
-	// A prefab of the running level data: group g of wave w of the emitter.
-	static GameObject[] GroupOf(GameObject emitter, int w, int g)
-	{
-		return emitter.GetComponent<EnemiEmitterScript>().waveList[w].GetComponent<WaveBehaviour>().enemyGroups[g].GetComponent<SimpleWaveInit>().prefabs;
-	}
-
-	static GameObject Spawn(GameObject prefab, float x, float y)
-	{
-		return (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
-	}
+	static bool Shown(string name) { var g = GameObject.Find(name); return g && Game.OnScreen(g); }
 
 	[Fact]
 	public void AGameStartedAloneIsDefeat6WithMissionWavesCellsAndJumps()
@@ -144,17 +132,17 @@ public class GameTests
 	public void AShotHurtsItsColourAndCentreEnemiesUpToItsLife()
 	{
 		Play.Start("GameMain");
-		var kinds = GroupOf(GameManager.instance.enemyForAllKill[4], 0, 0);
-		var shot = Spawn(CellEmitterScript.instance.cellObjList[0].GetComponent<CellScript>().shotL, 0, 50).GetComponent<ShotScript_v2>();
+		var kinds = Play.Group(GameManager.instance.enemyForAllKill[4], 0, 0).GetComponent<SimpleWaveInit>().prefabs;
+		var shot = Play.Spawn(CellEmitterScript.instance.cellObjList[0].GetComponent<CellScript>().shotL, 0, 50).GetComponent<ShotScript_v2>();
 		shot.setShotColor(Colour.Red, 3);
-		Func<int, int, EnemyScript3D> enemy = (kind, hp) => { var e = Spawn(kinds[kind], 0, 60 + kind).GetComponent<EnemyScript3D>(); e.hp = hp; return e; };
+		Func<int, int, EnemyScript3D> enemy = (kind, hp) => { var e = Play.Spawn(kinds[kind], 0, 60 + kind).GetComponent<EnemyScript3D>(); e.hp = hp; return e; };
 		EnemyScript3D green = enemy(2, 5), red = enemy(1, 2), centre = enemy(0, 5);
 		Play.Do("wait 0.05");
 		foreach (var e in new[] { green, red, centre }) shot.SendMessage("OnTriggerEnter", e.collider);
 		Assert.Equal(5, green.hp);
 		Assert.Equal(0, red.hp);
 		Assert.Equal(4, centre.hp);
-		Assert.Equal(0, (int)Private(shot, "life"));
+		Assert.Equal(0, (int)Play.Private(shot, "life"));
 		shot.SendMessage("OnTriggerEnter", centre.collider);
 		Assert.Equal(3, centre.hp);
 	}
@@ -166,11 +154,11 @@ public class GameTests
 		var player = GameState.instance.player.GetComponent<PlayerScript>();
 		player.takeDamage(1);
 		player.takeDamage(1);
-		Assert.Equal(2f, (float)Private(player, "hp"));
+		Assert.Equal(2f, Play.Hp(player));
 		Play.Do("wait 0.6");
 		player.transform.position = new Vector3(1f, -0.1f, 0f);
 		player.takeDamage(1);
-		Assert.Equal(2f, (float)Private(player, "hp"));
+		Assert.Equal(2f, Play.Hp(player));
 		player.transform.position = new Vector3(0f, -0.1f, 0f);
 		player.takeDamage(2);
 		Play.Do("look");

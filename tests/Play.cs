@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -46,4 +47,18 @@ static class Play
 	}
 
 	public static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+	public static object Private(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
+	public static float Hp(PlayerScript player) { return (float)Private(player, "hp"); }
+
+	public static GameObject Spawn(GameObject prefab, float x, float y)
+	{
+		return (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
+	}
+
+	// A prefab of the running level data: group g of wave w of the emitter.
+	public static GameObject Group(GameObject emitter, int w, int g)
+	{
+		return emitter.GetComponent<EnemiEmitterScript>().waveList[w].GetComponent<WaveBehaviour>().enemyGroups[g];
+	}
 }

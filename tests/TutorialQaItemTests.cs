@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -13,7 +12,7 @@ public class TutorialQaItemTests
 	{
 		Play.Start(lang: lang);
 		Assert.Contains("label TutorialLabel: " + jump, Play.Do("click TutorialButton", "wait 1.5", "look"));
-		Assert.Equal(101f, (float)typeof(PlayerScript).GetField("hp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameState.instance.player.GetComponent<PlayerScript>()));
+		Assert.Equal(101f, Play.Hp(GameState.instance.player.GetComponent<PlayerScript>()));
 		var shown = Play.Do("look");
 		Assert.DoesNotContain("label TimeLabel", shown);
 		Assert.DoesNotContain("label SubTimeLabel", shown);
@@ -51,11 +50,10 @@ public class TutorialQaItemTests
 		Play.Level("Defeat", 5, items: true);
 		Assert.Contains("button LaserButton", Play.Do("look"));
 		var player = GameState.instance.player.GetComponent<PlayerScript>();
-		var hp = typeof(PlayerScript).GetField("hp", BindingFlags.Instance | BindingFlags.NonPublic);
 		var burst = Play.Do("wait 6", "click LaserButton", "wait 1");
-		var before = hp.GetValue(player);
+		var before = Play.Hp(player);
 		player.takeDamage(1);
-		Assert.Equal(before, hp.GetValue(player));
+		Assert.Equal(before, Play.Hp(player));
 		burst += Play.Do("wait 9");
 		Assert.Equal(300, Regex.Matches(burst, @"\[sound\] se_shot").Count);
 		Assert.Contains("[sound] se_disenemy", burst);
@@ -80,7 +78,7 @@ public class TutorialQaItemTests
 		Play.Do("wait 0.2");
 		Assert.False(drifting);
 
-		var enemy = GameManager.instance.enemyForDefeat[0].GetComponent<EnemiEmitterScript>().waveList[0].GetComponent<WaveBehaviour>().enemyGroups[0].GetComponent<SimpleWaveInit>().prefabs[0];
+		var enemy = Play.Group(GameManager.instance.enemyForDefeat[0], 0, 0).GetComponent<SimpleWaveInit>().prefabs[0];
 		for (int i = 0; i < 100; i++) ((GameObject)Object.Instantiate(enemy, new Vector3(0f, 50f, 0f), Quaternion.identity)).GetComponent<EnemyScript3D>().takeDamage(1);
 		Assert.InRange(Object.FindObjectsOfType(typeof(ItemScript)).Length, 4, 20);
 	}

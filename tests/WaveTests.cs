@@ -1,20 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class WaveTests
 {
-	static GameObject Spawn(GameObject prefab, float x, float y)
-	{
-		return (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
-	}
-
 	// Wave w of the Survive 6 emitter, which sends every kind.
 	static GameObject Wave(int w) { return GameManager.instance.enemyForSurvive[5].GetComponent<EnemiEmitterScript>().waveList[w]; }
-	static GameObject Group(int w, int g) { return Wave(w).GetComponent<WaveBehaviour>().enemyGroups[g]; }
+	static GameObject Group(int w, int g) { return Play.Group(GameManager.instance.enemyForSurvive[5], w, g); }
 
 	[Fact]
 	public void Survive6ShowsEveryKindOfWaveInTurn()
@@ -37,7 +31,7 @@ public class WaveTests
 		Play.Start("GameMain");
 		var loop = Group(3, 2).GetComponent<SimpleWaveInit>().prefabs[0].GetComponent<PathMoveBehaviour>();
 		var points = loop.waypointArray.Select(t => t.position).ToArray();
-		var enemy = Spawn(loop.gameObject, 0, 0).GetComponent<PathMoveBehaviour>();
+		var enemy = Play.Spawn(loop.gameObject, 0, 0).GetComponent<PathMoveBehaviour>();
 		Play.Do("look");
 		Assert.Equal(new[] { 0, 1, 2, 3, 1, 2, 3, 4 }.Select(i => points[i]), enemy.waypointArray.Select(t => t.position));
 	}
@@ -46,7 +40,7 @@ public class WaveTests
 	public void AColumnLeavesItsGap()
 	{
 		Play.Start("GameMain");
-		var column = Spawn(Group(2, 0), 0, 0).GetComponent<VerticalLayout>();
+		var column = Play.Spawn(Group(2, 0), 0, 0).GetComponent<VerticalLayout>();
 		column.crackBottom = 2;
 		Play.Do("look");
 		var rows = column.GetComponentsInChildren<EnemyScript3D>().Select(e => (float)System.Math.Round((e.transform.position.y + 0.1f) / 1.3f)).Distinct().OrderBy(r => r);
@@ -57,7 +51,7 @@ public class WaveTests
 	public void ARandomWaveSendsItsRowsFromAlternateSides()
 	{
 		Play.Start("GameMain");
-		var wave = Spawn(Wave(1), 0, 0).GetComponent<WaveRandom>();
+		var wave = Play.Spawn(Wave(1), 0, 0).GetComponent<WaveRandom>();
 		for (int call = 0; call < 2; call++)
 		{
 			var before = Object.FindObjectsOfType(typeof(PathMoveBehaviour)).ToList();
@@ -73,9 +67,9 @@ public class WaveTests
 	{
 		Play.Start("GameMain");
 		var laser = Group(5, 0).GetComponent<SimpleWaveInit>().prefabs[0];
-		Spawn(laser, -25f, -0.1f);
+		Play.Spawn(laser, -25f, -0.1f);
 		var player = GameState.instance.player.GetComponent<PlayerScript>();
 		Play.Do("wait 3");
-		Assert.Equal(2f, (float)typeof(PlayerScript).GetField("hp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player));
+		Assert.Equal(2f, Play.Hp(player));
 	}
 }
