@@ -78,7 +78,7 @@ public class GameState : MonoBehaviour
 	public void OnGameOver()
 	{
 		// The three end handlers share this flag, so only the first of them acts. The timers keep
-		// calling OnClear every frame once their time runs out.
+		// calling their end handler every frame once their time runs out.
 		if ( gameOver ) return;
 		
 		gameOver = true;

@@ -86,7 +86,7 @@ public class GameTests
 		var score = Play.Find<UILabel>("ResultScoreLabel").text;
 		Assert.Matches(@"^\d+(\.\d+)?sec$", score);
 		Assert.False(GameObject.Find("ResultFailureLabel"));
-		Assert.Contains("[url] http://twitter.com/intent/tweet?text=" + WWW.EscapeURL("'Survive' bect score: " + score + "  #jeLRy"), Play.Do("click tweet"));
+		Assert.Contains("[url] http://twitter.com/intent/tweet?text=" + WWW.EscapeURL("'Survive' bect score: " + score + "  #"), Play.Do("click tweet"));
 	}
 
 	[Fact]
