@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using Mode = LevelSelector.GameMode;
@@ -56,10 +55,9 @@ public class TitleAndLevelSelectTests
 	[Fact]
 	public void ProgressIsSavedAndShownAfterARestart()
 	{
-		var prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-		Play.Start(prefs: prefs);
+		Play.Start();
 		LevelMangerScript.instance.setAsCleared(Mode.Survive, 0);
-		Play.Start(prefs: prefs);
+		Play.Start(prefs: PlayerPrefs.path);
 		var grid = Play.Do("click StartButton", "look");
 		Assert.Contains("Survive  cleared  open     locked", grid);
 		Assert.Contains("Defeat   open     locked", grid);
