@@ -28,7 +28,7 @@ public class Cell3DScript : MonoBehaviour {
             float distanceDef = 1.1f;
             if(dis < distanceDef)
             {
-                CellScript comp = g.GetComponentInParent<CellScript>();
+                Cell3DScript comp = g.GetComponentInParent<Cell3DScript>();
                 if(comp.pushed)continue;
                 comp.goLeft();
             }

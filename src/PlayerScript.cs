@@ -314,6 +314,7 @@ public class PlayerScript : MonoBehaviour {
 
 	public void OnStartLaser(){
 		burstMode = true;
+		burstCount = 0;
 		laserCharge = 0f;
 		updateLaserUIState ();
 	}

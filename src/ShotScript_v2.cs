@@ -149,7 +149,7 @@ public class ShotScript_v2 : MonoBehaviour {
     /// Removes the shot once its damage is spent or it passes shotRange on either side of x = 0.
     /// </summary>
     void Update () {
-        if(life <= 0){
+        if(initialized && life <= 0){
             Destroy(gameObject);
         }
 

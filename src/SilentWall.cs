@@ -19,7 +19,7 @@ public bool reverse = false;
 		}
 		else
 		{
-			iTween.MoveBy(this.gameObject,iTween.Hash("x",6f,"time",1f));
+			iTween.MoveBy(this.gameObject,iTween.Hash("x",6f,"time",0.5f));
 			iTween.MoveBy(this.gameObject,iTween.Hash("x",7f,"time",12f,"delay",0.5f,"easetype",iTween.EaseType.linear));
 			iTween.MoveBy(this.gameObject,iTween.Hash("x",-15f,"time",0.5f,"delay",12.5f,"easetype",iTween.EaseType.linear));
 		}

@@ -41,6 +41,6 @@ public class SubTimeLabelScript : MonoBehaviour {
 	}
 	
 	public string GetScore(){
-		return (((int)((GameManager.instance.goalNum - remainSec) * 100f))/100f).ToString() + "sec";
+		return (((int)((GameManager.instance.subGoalNum - remainSec) * 100f))/100f).ToString() + "sec";
 	}
 }

@@ -9,6 +9,9 @@ public class TitleManager : MonoBehaviour {
 	public static GameObject instance;
 
 	void Awake(){
+		// A manager kept from an earlier visit to the title or prologue is replaced by this one.
+		if(instance) Destroy(instance);
+		instance = gameObject;
 		DontDestroyOnLoad(this);
 	}
 

@@ -109,7 +109,7 @@ public class UIHandler : MonoBehaviour {
 			if(Application.systemLanguage == SystemLanguage.Japanese){
 				txt = "「可能な限り敵を倒せ」"+"ベストスコア:"+score+string.Empty;
 			}else{
-				txt = "'Defeat' best score: " + score + "enemies";
+				txt = "'Defeat' best score: " + score + " enemies";
 			}
 			break;
 		case LevelSelector.GameMode.AllKill:

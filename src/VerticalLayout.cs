@@ -21,13 +21,15 @@ public class VerticalLayout : MonoBehaviour {
     public int rowSize = 13;
 	// Use this for initialization
 	void Start () {
-		// -1 means a random gap; any other value fixes the gap's lowest row.
+		// -1 means a random gap size and place; any other value fixes the gap's lowest row and
+		// gives it maxCrackSize rows.
+		int crackSize = maxCrackSize;
 		if(crackBottom == -1){
-			int crackSize = (int)(Random.value * (maxCrackSize - minCrackSize)) + minCrackSize;
+			crackSize = (int)(Random.value * (maxCrackSize - minCrackSize)) + minCrackSize;
 			// Adding 1 keeps row 0 filled, so the gap never starts at the bottom.
 			crackBottom = (int)(Random.value * (rowSize - 2 - crackSize)) + 1;
 		}
-		int crackTop = crackBottom + maxCrackSize;
+		int crackTop = crackBottom + crackSize;
 		CreateEnemyGroup(rowSize,column, horizonalDens,verticalDens,0,crackBottom,crackTop,reverse);
     }
     

@@ -129,11 +129,28 @@ public class GameTests
 	}
 
 	[Fact]
+	public void A3DCellPushTakesItsRow()
+	{
+		Play.Start();
+		var cells = new[] { 0f, 0.5f, 3f }.Select(y =>
+		{
+			var g = new GameObject("Cell3D");
+			g.tag = "Cell";
+			g.transform.position = new Vector3(5f, y, 0f);
+			g.AddComponent<Rigidbody>();
+			return g.AddComponent<Cell3DScript>();
+		}).ToArray();
+		cells[0].onPushed();
+		Assert.Equal(new[] { true, true, false }, cells.Select(c => c.pushed));
+	}
+
+	[Fact]
 	public void AShotHurtsItsColourAndCentreEnemiesUpToItsLife()
 	{
 		Play.Start("GameMain");
 		var kinds = Play.Group(GameManager.instance.enemyForAllKill[4], 0, 0).GetComponent<SimpleWaveInit>().prefabs;
-		var shot = Play.Spawn(CellEmitterScript.instance.cellObjList[0].GetComponent<CellScript>().shotL, 0, 50).GetComponent<ShotScript_v2>();
+		var prefab = CellEmitterScript.instance.cellObjList[0].GetComponent<CellScript>().shotL;
+		var shot = Play.Spawn(prefab, 0, 50).GetComponent<ShotScript_v2>();
 		shot.setShotColor(Colour.Red, 3);
 		Func<int, int, EnemyScript3D> enemy = (kind, hp) => { var e = Play.Spawn(kinds[kind], 0, 60 + kind).GetComponent<EnemyScript3D>(); e.hp = hp; return e; };
 		EnemyScript3D green = enemy(2, 5), red = enemy(1, 2), centre = enemy(0, 5);
@@ -145,6 +162,11 @@ public class GameTests
 		Assert.Equal(0, (int)Play.Private(shot, "life"));
 		shot.SendMessage("OnTriggerEnter", centre.collider);
 		Assert.Equal(3, centre.hp);
+
+		var delayed = Play.Spawn(prefab, 0, 50).GetComponent<ShotScript_v2>();
+		delayed.setShotColor(Colour.Red, 1);
+		delayed.waitTime = 0.3f;
+		Assert.Contains("[sound] se_shot", Play.Do("wait 0.5"));
 	}
 
 	[Fact]
@@ -182,6 +204,7 @@ public class GameTests
 		sub.remainSec = 75.456f;
 		sub.SendMessage("UpdateText");
 		Assert.Equal("01:15:45", sub.GetComponent<UILabel>().text);
+		Assert.Equal("14.54sec", sub.GetScore());
 
 		Play.Start("GameMain");
 		GameState.instance.addDefeatCount(12);
@@ -208,7 +231,7 @@ public class GameTests
 	}
 
 	[Theory]
-	[InlineData("en_US.UTF-8", "Cleared Survive Level1! ", "Cleared Defeat Level3! ", "Cleared Exterminate Level5! ", "'Survive' bect score: 9sec ", "'Defeat' best score: 9enemies ", "'Exterminate' best score: 9 ")]
+	[InlineData("en_US.UTF-8", "Cleared Survive Level1! ", "Cleared Defeat Level3! ", "Cleared Exterminate Level5! ", "'Survive' bect score: 9sec ", "'Defeat' best score: 9 enemies ", "'Exterminate' best score: 9 ")]
 	[InlineData("ja_JP.UTF-8", "Surviveレベル1をクリア！ ", "Defeatレベル3をクリア！ ", "Exterminateレベル5をクリア！ ", "「可能な限り生き残れ」ベストスコア:9sec ", "「可能な限り敵を倒せ」ベストスコア:9 ", "「全ての敵を倒せ」ベストスコア:9 ")]
 	public void ShareTextsByModeAndLanguage(string lang, string survive, string defeat, string allKill, string surviveBest, string defeatBest, string allKillBest)
 	{

@@ -70,6 +70,7 @@ public class TutorialQaItemTests
 			Assert.Equal(i * 0.1f, gauge.fillAmount, 3);
 		}
 		Assert.Contains("button LaserButton", Play.Do("look"));
+		Assert.Equal(300, Regex.Matches(Play.Do("click LaserButton", "wait 10"), @"\[sound\] se_shot").Count);
 
 		var drifting = (GameObject)Object.Instantiate(item, new Vector3(-2f, 5f, 0f), Quaternion.identity);
 		Play.Do("wait 3.9");

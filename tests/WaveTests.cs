@@ -45,6 +45,9 @@ public class WaveTests
 		Play.Do("look");
 		var rows = column.GetComponentsInChildren<EnemyScript3D>().Select(e => (float)System.Math.Round((e.transform.position.y + 0.1f) / 1.3f)).Distinct().OrderBy(r => r);
 		Assert.Equal(new[] { 0f, 1f, 5f, 6f, 7f }, rows);
+		var random = Play.Spawn(Group(2, 0), 0, 0);
+		Play.Do("look");
+		Assert.Equal(6, random.GetComponentsInChildren<EnemyScript3D>().Select(e => e.transform.position.y).Distinct().Count());
 	}
 
 	[Fact]
