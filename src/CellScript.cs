@@ -29,7 +29,7 @@ public class CellScript : MonoBehaviour {
 		defaultX = transform.position.x;
 
 		if(color == EnemyScript3D.ElementColor.Green){
-			((SpriteRenderer)gameObject.GetComponentInParent<SpriteRenderer>()).transform.position += new Vector3 (1,0,0);
+			gameObject.GetComponentInParent<SpriteRenderer>().transform.position += new Vector3 (1,0,0);
 		}
 	}
 
@@ -188,7 +188,7 @@ public class CellScript : MonoBehaviour {
                     go = (GameObject)Instantiate(shotL, pos, transform.rotation);
                 }
                 go.GetComponentInParent<ShotScript_v2>().setShotColor(color, bulletNum);
-                go.GetComponentInParent<ShotScript_v2>().waitTime = ((float)i) * 0.1f;
+                go.GetComponentInParent<ShotScript_v2>().waitTime = i * 0.1f;
             }
         }
         // Destroy only takes effect at the end of the frame. Detaching first drops the emitter's

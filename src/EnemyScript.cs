@@ -24,7 +24,7 @@ public class EnemyScript : MonoBehaviour {
 		if(transform.position.x > maxX){
 			
 			rigidbody2D.velocity = Vector2.zero;
-			transform.position = (Vector2)new Vector2(maxX,transform.position.y);
+			transform.position = new Vector2(maxX,transform.position.y);
 			
 			
 			Destroy(gameObject);

@@ -74,7 +74,7 @@ public class LevelSelector : MonoBehaviour {
 		}
 		LevelMangerScript.instance.ClearUnlockState ();
 
-		float asp = (float)Screen.width / (float)Screen.height;
+		float asp = (float)Screen.width / Screen.height;
 		if (asp < 1.5f) {
 			Object.FindObjectOfType<UIRoot>().manualHeight = 800;
 		}

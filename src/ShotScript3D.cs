@@ -65,7 +65,7 @@ public class ShotScript3D : MonoBehaviour {
 			if(enemy.transform.position.x > -10.5f){
 
 				EnemyScript3D es = enemy.GetComponentInParent<EnemyScript3D>();
-				if(es.elementColor == color|| (int)es.elementColor == 0){
+				if(es.elementColor == color|| es.elementColor == EnemyScript3D.ElementColor.White){
 					enemy.GetComponentInParent<EnemyScript3D>().takeDamage(1);
 					if(color != EnemyScript3D.ElementColor.Center){
 						Destroy(gameObject);

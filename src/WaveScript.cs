@@ -13,7 +13,7 @@ public class WaveScript : MonoBehaviour
 			for( var i = 0; i < 10; i++ )
 			{
 				var pos = new Vector2( transform.position.x + j * -5f, transform.position.y + i *  1f );
-				var o = (GameObject)Instantiate( enemy, (Vector3)pos, Quaternion.identity );
+				var o = (GameObject)Instantiate( enemy, pos, Quaternion.identity );
 				o.transform.parent = this.transform;
 			}
 		}
