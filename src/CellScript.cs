@@ -170,8 +170,6 @@ public class CellScript : MonoBehaviour {
         else
         {
 
-            float dy = groupCenterY - GameState.instance.player.transform.position.y;
-
             int n = 1;
 
 

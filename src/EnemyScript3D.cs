@@ -82,7 +82,6 @@ public class EnemyScript3D : EnemyBehaviourBase {
 			}
 			die ();
 		} else {
-			float burstTime = 0.1f;
 			GameObject hitEffect = (GameObject)Instantiate(hitEffectSrc, transform.position, Quaternion.identity);
 			Destroy(hitEffect ,0.5f);
 		}

@@ -143,7 +143,6 @@ public class LevelSelector : MonoBehaviour {
 	public void OnLevelSelect(GameMode _mode, int _level){
 		mode = _mode;
 		level = _level;
-		int goalNum = GameManager.getGoalNum (_mode, _level);
 
 		string modeDesc = string.Empty;
 		switch (mode) {

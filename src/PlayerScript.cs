@@ -158,7 +158,6 @@ public class PlayerScript : MonoBehaviour {
 
 				preY = transform.position.y;
 
-				float preload = 0f;
 				float wait = 0f;
 				if (targetCellScript.color == EnemyScript3D.ElementColor.Red || targetCellScript.color == EnemyScript3D.ElementColor.Green) {
 					wait = 0.08f;
@@ -181,7 +180,6 @@ public class PlayerScript : MonoBehaviour {
 					t1 = 0.2f;
 					t2 = 0.1f;
 					iTween.RotateBy (this.gameObject, iTween.Hash ("z", 359, "time", t1 + t2, "easetype", iTween.EaseType.linear));
-					preload = 0.0f;
 
 					float targetX = 0f;
 					iTween.MoveTo (gameObject, iTween.Hash ("x", targetX,"y",targetCellScript.transform.position.y, "time", t1));

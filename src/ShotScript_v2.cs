@@ -54,7 +54,6 @@ public class ShotScript_v2 : MonoBehaviour {
             trailWidth = 0.3f;
             trailLifeTime = 4.0f;
             shotRange = 12.0f;
-            shotRange = 12.0f;
             break;
             case 4:
             trailWidth = 0.4f;
@@ -111,10 +110,9 @@ public class ShotScript_v2 : MonoBehaviour {
             // s and its shock wave after 0.5 s. Size 3 scales both to 2.
             life = 9999;
             GameObject g = (GameObject)Instantiate(shockWave,transform.position,Quaternion.identity);
-            float scale2 = 1f+((size-1)*0.5f);
             float scale = 1f+((size-1)*0.5f);
             gameObject.transform.localScale = new Vector3(scale,scale,scale);
-            g.transform.localScale = new Vector3(scale2,scale2,scale2);
+            g.transform.localScale = new Vector3(scale,scale,scale);
             Destroy(gameObject,0.4f);
             Destroy(g,0.5f);
         }else{
