@@ -145,7 +145,7 @@ public class GameManager : MonoBehaviour {
 		}else{
 			// Fallback when started with no selector and no tutorial.
 			gameMode = LevelSelector.GameMode.Defeat;
-			level = 5;
+			level = LevelSelector.SCORE_ATTACK_LEVEL;
 		}
 
 		switch (gameMode){

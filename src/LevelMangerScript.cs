@@ -60,8 +60,7 @@ public class LevelMangerScript : MonoBehaviour {
 	}
 
 	public void Load(){
-		// With nothing saved, the default is one entry: mode value 1, level 0, unlocked, not
-		// cleared.
+		// With nothing saved, the default is one entry: Survive level 0, unlocked, not cleared.
 		string LevelString=PlayerPrefs.GetString (LevelKey, getDefaultValue());
 		StringReader reader = new StringReader (LevelString);
 		for (;;) {
@@ -82,7 +81,7 @@ public class LevelMangerScript : MonoBehaviour {
 
 	private string getDefaultValue(){
 		StringBuilder sb=new StringBuilder ();
-		sb.AppendLine (1+" 0 false false");
+		sb.AppendLine ((int)LevelSelector.GameMode.Survive + " 0 false false");
 		return sb.ToString ();
 	}
 

@@ -67,27 +67,27 @@ public class QAScene : BaseScene
 		left  = 50;
 		top   = top + 150;
 		// The four event buttons are spaced width/4 apart, with a 20 gap between them.
-		var param = (width/4) - 20;
-		if( GUI.Button(new Rect(left, top, param , height), "LogEvent p0") ) {
+		var buttonWidth = (width/4) - 20;
+		if( GUI.Button(new Rect(left, top, buttonWidth , height), "LogEvent p0") ) {
 			// Sends an event with no parameters by passing null. The other buttons send 1, 2 and 3
 			// pairs.
 			ServiceTracker.LogCustomEvent( "LogCustomEvent no0", null );
 		}
 		left  = left + (width/4);
-		if( GUI.Button(new Rect(left, top, param , height), "LogEvent p1") ) {
+		if( GUI.Button(new Rect(left, top, buttonWidth , height), "LogEvent p1") ) {
 			var list = new Dictionary<string, string>();
 			list["no1"] = "value1";
 			ServiceTracker.LogCustomEvent( "LogCustomEvent no1", list );
 		}
 		left  = left + (width/4);
-		if( GUI.Button(new Rect(left, top, param , height), "LLogEvent p2") ) {
+		if( GUI.Button(new Rect(left, top, buttonWidth , height), "LLogEvent p2") ) {
 			var list = new Dictionary<string, string>();
 			list["no2"]  = "value2";
 			list["no22"] = "value22";
 			ServiceTracker.LogCustomEvent( "LogCustomEvent no2", list );
 		}
 		left  = left + (width/4);
-		if( GUI.Button(new Rect(left, top, param , height), "LogEvent p3") ) {
+		if( GUI.Button(new Rect(left, top, buttonWidth , height), "LogEvent p3") ) {
 			var list = new Dictionary<string, string>();
 			list["no3"]   = "value3";
 			list["no33"]  = "value33";
