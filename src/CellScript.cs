@@ -64,14 +64,14 @@ public class CellScript : MonoBehaviour {
 
         GameObject[] cells = GameObject.FindGameObjectsWithTag("Cell");
 		int bn = 0;
-        System.Collections.Generic.List<CellScript> cells2 = new System.Collections.Generic.List<CellScript>();
+        System.Collections.Generic.List<CellScript> pushedCells = new System.Collections.Generic.List<CellScript>();
 
 
 
 		foreach(GameObject cell in cells)
         {
         	if(cell == this.gameObject){
-            	cells2.Add(cell.GetComponentInParent<CellScript>());            	
+            	pushedCells.Add(cell.GetComponentInParent<CellScript>());            	
 				bn ++;
 				continue;
             }
@@ -87,13 +87,13 @@ public class CellScript : MonoBehaviour {
                 // Already pushed neighbours of any colour are collected but not counted.
                 if (ce.pushed)
                 {
-                    cells2.Add(ce);
+                    pushedCells.Add(ce);
                 }
                 else
                 {
                     if (this.color != ce.color) continue;
                     bn += ce.onPushed(false);
-                    cells2.Add(ce);
+                    pushedCells.Add(ce);
                 }
             }
         }

@@ -112,17 +112,17 @@ public class PlayerScript : MonoBehaviour {
 			}
 		}
 
-		bool touchL = false;
-		bool touchR = false;
+		bool touchRight = false;
+		bool touchLeft = false;
 		bool touchT = false;
 
 		foreach(Touch touch in Input.touches){
 			
 			if(touch.phase == TouchPhase.Began) {
 				if(touch.position.x > Screen.width * 0.5) {
-					touchL = true;
+					touchRight = true;
 				}else{
-					touchR = true;
+					touchLeft = true;
 				}
 			}
 			if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary) {
@@ -152,7 +152,7 @@ public class PlayerScript : MonoBehaviour {
 			bool inputDown = Input.GetKeyDown("z");
 
 			//Jump Down
-			if (inputDown || touchR) {
+			if (inputDown || touchLeft) {
 				float t1 = 0.1f;
 				float t2 = 0.07f;
 
@@ -200,7 +200,7 @@ public class PlayerScript : MonoBehaviour {
 			}
 		}
 		if (state == "default") {
-			if (Input.GetButtonDown ("Jump") || touchL) {
+			if (Input.GetButtonDown ("Jump") || touchRight) {
 				SEPlayerScript.instance.PlaySE("jump");
 
 				this.rigidbody.velocity = Vector3.zero;
