@@ -35,15 +35,12 @@ public class TitleManager : MonoBehaviour {
 
 		SEPlayerScript.instance.PlaySE("button");
 		gameMode = "main";
-		// Records this object so later scenes can find it.
-		instance = gameObject;
 		Application.LoadLevel("LevelSelect");
 	}
 
 	void OnTutorial(){
 		SEPlayerScript.instance.PlaySE("button");
 		gameMode = "tutorial";
-		instance = gameObject;
 		Application.LoadLevel("GameMain");
 	}
 
